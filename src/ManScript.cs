@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ManScript : MonoBehaviour {
+
+	public GameObject man;
+
+	void Start () {
+	}
+}
