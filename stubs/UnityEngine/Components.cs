@@ -151,7 +151,7 @@ namespace UnityEngine
             hitInfo = new RaycastHit();
             float nearest = distance;
             Vector3 dir = direction.normalized;
-            foreach (SphereCollider sphere in GameObject.all.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<SphereCollider>()).Where(s => s != null))
+            foreach (SphereCollider sphere in Engine.Active<SphereCollider>())
             {
                 Vector3 toCentre = sphere.transform.position - origin;
                 float along = Vector3.Dot(toCentre, dir);

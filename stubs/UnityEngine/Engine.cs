@@ -49,7 +49,7 @@ namespace UnityEngine
             Each("OnGUI");
         }
 
-        static IEnumerable<T> Active<T>() where T : Component
+        internal static IEnumerable<T> Active<T>() where T : Component
         {
             return GameObject.all.ToArray().SelectMany(g => g.allComponents.OfType<T>()).Where(c => c.gameObject.activeInHierarchy);
         }
