@@ -416,7 +416,7 @@ public class PlayerController : MonoBehaviour {
     }
     public void quitNoButtonPress()
     {
-        Time.timeScale = 1.0f;
+        FadeOutScreen();
         exitWin.SetActive(false);
     }
 
@@ -455,7 +455,7 @@ public class PlayerController : MonoBehaviour {
             GameGlobalInfo.GlobalInfo.selLevelNo = 4;
             Application.LoadLevel("GamePlay");
         }
-        if (Input.GetKey(KeyCode.Alpha6))
+        if (Input.GetKey(KeyCode.Alpha6) && levelSets.Length > 5)
         {
             GameGlobalInfo.GlobalInfo.selLevelNo = 5;
             Application.LoadLevel("GamePlay");

@@ -301,10 +301,14 @@ public class JobTests
         Assert.Equal(1f, Time.timeScale);
         Assert.True(player.uiControlls.activeSelf);
         Assert.True(player.gameAudioSource.isPlaying);
+        player.GamePause();
         player.ShowExit();
         Assert.True(player.exitWin.activeSelf);
         player.quitNoButtonPress();
         Assert.False(player.exitWin.activeSelf);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.True(player.myTouchController.gameObject.activeSelf && player.uiControlls.activeSelf);
+        Assert.True(player.gameAudioSource.isPlaying);
         player.quitYesButtonPress();
         player.Exit();
         Assert.Equal(2, Lines("Application.Quit"));
@@ -330,6 +334,13 @@ public class JobTests
         Program.Step(1);
         Assert.Equal(4, GlobalInfo.selLevelNo);
         Assert.Equal("GamePlay", Application.loadedLevelName);
+        Input.SetKey(KeyCode.Alpha5, false);
+        Input.SetKey(KeyCode.Alpha6, true);
+        Scenes.GamePlay();
+        Program.Step(1);
+        Assert.Equal(4, GlobalInfo.selLevelNo);
+        Scenes.GamePlay();
+        Program.Step(1);
     }
 
     [Fact]
