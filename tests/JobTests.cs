@@ -339,8 +339,6 @@ public class JobTests
         Scenes.GamePlay();
         Program.Step(1);
         Assert.Equal(4, GlobalInfo.selLevelNo);
-        Scenes.GamePlay();
-        Program.Step(1);
     }
 
     [Fact]
