@@ -44,8 +44,8 @@ public class PlayerController : MonoBehaviour {
     GameObject[] objs;
     Vector3 screenPos;
 
-    float str;
-    float spd;
+    float steer;
+    float speed;
 
     float DistanceSee = 5000;
 
@@ -63,7 +63,7 @@ public class PlayerController : MonoBehaviour {
     CharacterController charact;
     private Vector3 dir = new Vector3(0, 0, 0);
 
-    RaycastHit hit_0;
+    RaycastHit hit;
 
 	void Start ()
 	{
@@ -155,8 +155,8 @@ public class PlayerController : MonoBehaviour {
         if (GameGlobalInfo.GlobalInfo.gameState == GameGlobalInfo.GlobalInfo.enumGameState.LevelEnd)
             return;
 
-        str = myTouchController.GetAxis("Horizontal");
-        spd = myTouchController.GetAxis("Vertical");
+        steer = myTouchController.GetAxis("Horizontal");
+        speed = myTouchController.GetAxis("Vertical");
 
         KeyboardInput();
 
@@ -175,7 +175,7 @@ public class PlayerController : MonoBehaviour {
             }
         }
 
-        if ((spd == 0 && str == 0) || GameGlobalInfo.GlobalInfo.groundFlag)
+        if ((speed == 0 && steer == 0) || GameGlobalInfo.GlobalInfo.groundFlag)
         {
             waterParticle.SetActive(false);
         }
@@ -193,13 +193,13 @@ public class PlayerController : MonoBehaviour {
         }
         else if (runFlag)
         {
-            if (spd == 0)
-                spd = 1.0f;
-            rigidbody.velocity = transform.forward * forwardRunSpeed * spd;
+            if (speed == 0)
+                speed = 1.0f;
+            rigidbody.velocity = transform.forward * forwardRunSpeed * speed;
         }
         else
         {
-            rigidbody.velocity = transform.forward * forwardSpeed * spd;
+            rigidbody.velocity = transform.forward * forwardSpeed * speed;
         }
     }
 
@@ -207,9 +207,9 @@ public class PlayerController : MonoBehaviour {
 	{
         Vector3 origin = transform.position;
         Vector3 dir = transform.TransformDirection(Vector3.right);
-        if (Physics.Raycast(origin, dir, out hit_0, 2))
+        if (Physics.Raycast(origin, dir, out hit, 2))
         {
-            if (hit_0.collider.tag == "Block_R")
+            if (hit.collider.tag == "Block_R")
             {
                 transform.Translate(-Vector3.forward * 3.0f * Time.deltaTime);
                 return;
@@ -222,11 +222,11 @@ public class PlayerController : MonoBehaviour {
         if (!jumpFlag && !runFlag && GameGlobalInfo.GlobalInfo.gameState == GameGlobalInfo.GlobalInfo.enumGameState.Ingame
             && !playerAnimation.IsPlaying("Eat"))
         {
-            if (str < -0.7)
+            if (steer < -0.7)
             {
                 playerAnimation.CrossFade("LeftRound");
             }
-            else if (str > 0.7)
+            else if (steer > 0.7)
             {
                 playerAnimation.CrossFade("RightRound");
             }
@@ -235,7 +235,7 @@ public class PlayerController : MonoBehaviour {
                 playerAnimation.CrossFade("PlayerWalk");
             }
         }
-        transform.RotateAroundLocal(Vector3.up, Time.deltaTime * str);
+        transform.RotateAroundLocal(Vector3.up, Time.deltaTime * steer);
 	}
 
     void OnGUI()
@@ -249,21 +249,21 @@ public class PlayerController : MonoBehaviour {
             if (!objs[i])
                 continue;
             dir = (objs[i].transform.position - transform.position).normalized;
-            float dir_ = Vector3.Dot(dir, transform.forward);
+            float dot = Vector3.Dot(dir, transform.forward);
 
-            if (dir_ >= 0.5f)
+            if (dot >= 0.5f)
             {
-                float d_ = Vector3.Distance(objs[i].transform.position,
+                float distance = Vector3.Distance(objs[i].transform.position,
                 transform.position);
 
-                if (DistanceSee > d_)
+                if (DistanceSee > distance)
                 {
                     if (objs[i].gameObject != null)
                     {
                         dir = (objs[i].transform.position -
                             Camera.main.camera.transform.position).normalized;
-                        dir_ = Vector3.Dot(dir, Camera.main.camera.transform.forward);
-                        if (dir_ > -0.5f)
+                        dot = Vector3.Dot(dir, Camera.main.camera.transform.forward);
+                        if (dot > -0.5f)
                         {
                             screenPos = Camera.main.camera.WorldToScreenPoint(objs[i].transform.position);
 
