@@ -3,7 +3,6 @@ using UnityEngine;
 public class GuiScale : MonoBehaviour
 {
     int idx;
-    int fsize;
 
 
     void Start()
@@ -25,8 +24,7 @@ public class GuiScale : MonoBehaviour
             float x = text.pixelOffset.x * scalex;
             float y = text.pixelOffset.y * scaley;
             text.pixelOffset = new Vector2(x, y);
-            fsize = Mathf.FloorToInt((float)(text.fontSize * scalex));
-            text.fontSize = fsize;
+            text.fontSize = Mathf.FloorToInt(text.fontSize * scalex);
         }
     }
 }
