@@ -6,7 +6,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// One test for each job of shared/JOBS.md, then the rules that the jobs rest on; the engine's state is reset before each.
+// One test for each job the scripts offer, then the rules that the jobs rest on; the engine's state is reset before each.
 public class JobTests
 {
     readonly StringWriter console = new StringWriter();
